@@ -329,7 +329,7 @@ namespace BrawlBoxBubbles
                 else
                 {
                     Vector3 col = TypesEffects.getTypeColour((HitboxType)type);
-                    c.glColor(col._x / 255, col._y / 225, col._z / 255, 0.5f);
+                    c.glColor(col._x / 255, col._y / 255, col._z / 255, 0.5f);
                 }
                 GLDisplayList sphereList = c.GetSphereList();
                 sphereList.Call();
@@ -338,7 +338,7 @@ namespace BrawlBoxBubbles
             if (style == DrawStyle.Brawl)
             {
                 Vector3 effectColour = TypesEffects.getEffectColour((HitboxEffect)effect);
-                c.glColor(effectColour._x / 255, effectColour._y / 225, effectColour._z / 255, 0.75f);
+                c.glColor(effectColour._x / 255, effectColour._y / 255, effectColour._z / 255, 0.75f);
                 c.glPushMatrix();
                 // Angle 361 has no fixed direction, so it is drawn as a camera-facing star instead
                 // of an arrow.

@@ -1,0 +1,9 @@
+namespace BrawlBoxBubbles
+{
+    public enum DrawStyle
+    {
+        Plain,
+        Melee,
+        Brawl
+    }
+}
