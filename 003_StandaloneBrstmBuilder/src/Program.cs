@@ -9,7 +9,7 @@ namespace StandaloneBrstmBuilder {
 	static class Program {
 		public static string TITLE = "Standalone BRSTM Builder";
 		public static string USAGE = "Usage: BrstmBuilder.exe input_file output_file [loop_start [loop_end]]\n" +
-                "Loop start and end values are optional. By default, a song will loop from start to end." +
+                "Loop start and end values are optional. By default, a song will loop from start to end. " +
                 "Use a loop start of -1 to create a non-looping song.";
 
         private static int usage() {
