@@ -4,7 +4,7 @@ using System.Linq;
 using NAudio.Wave;
 using Xunit;
 
-public class BrstmBuilderTests
+public class BrstmBuilderTests : IDisposable
 {
     private const int Samples = 5000;
     private readonly string input = Path.GetTempFileName();
@@ -14,6 +14,12 @@ public class BrstmBuilderTests
     {
         using (var writer = new WaveFileWriter(input, new WaveFormat(32000, 16, 2)))
             writer.WriteSamples(Enumerable.Range(0, Samples * 2).Select(i => (short)(i * 7 - 20000)).ToArray(), 0, Samples * 2);
+    }
+
+    public void Dispose()
+    {
+        File.Delete(input);
+        File.Delete(output);
     }
 
     private static int Main(params string[] args)
@@ -68,9 +74,24 @@ public class BrstmBuilderTests
     }
 
     [Fact]
-    public void PrintsHelp()
+    public void AnswersHelpAndMistakes()
     {
         Assert.Equal(0, Main("--help"));
         Assert.Equal(0, Main("/?"));
+        foreach (var args in new[] { new[] { input }, new[] { input, output, "start" }, new[] { input, output, "0", "end" } })
+        {
+            int code = 0;
+            Assert.Equal("Standalone BRSTM Builder", Modal.ReadAndCancel(() => code = Main(args), f => f.Text));
+            Assert.Equal(1, code);
+        }
+    }
+
+    [Fact]
+    public void WritesNothingWhenTheDialogIsCancelled()
+    {
+        int code = -1;
+        Assert.NotNull(Modal.ReadAndCancel(() => code = Main(), f => f.Text));
+        Assert.Equal(0, code);
+        Assert.False(File.Exists("out_failsafe.brstm"));
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using BrawlLib.Modeling;
 using BrawlLib.SSBB.ResourceNodes;
 using PurinUpdater;
@@ -55,10 +57,26 @@ public class PurinUpdaterTests : IDisposable
         Assert.NotNull(output.FindChild("FitPurinMotion/AnimationData[0]/AnmChr(NW4R)", false));
     }
 
-    [Fact]
-    public void FailsWithoutTheAnimationFolder()
+    private static string Click(MainForm form, string button, Func<Form, string> read)
     {
-        BrawlFileLoader loader = Load("ARC\t0\tFitPurinMotionEtc", "ARC\t0\tFitPurinMotion");
-        Assert.Throws<NullReferenceException>(() => loader.UpdateAnimations());
+        return Modal.ReadAndCancel(() => ((Button)form.Controls.Find(button, false)[0]).PerformClick(), read);
+    }
+
+    [Fact]
+    public void AnswersTheButtons()
+    {
+        var form = new MainForm();
+        typeof(MainForm).Assembly.GetType("PurinUpdater.Program").GetField("mainForm").SetValue(null, form);
+        form.Show();
+        Assert.Equal("InfoForm", Click(form, "InfoButton", f => f.GetType().Name));
+        Assert.Equal("Please Select a file!", Click(form, "UpdateButton", f => f.Controls.Find("StatusLabel", false)[0].Text));
+        Assert.False(form.IsDisposed);
+
+        // A failure during the update: the popup shows the message and the trace, and cancelling closes the program.
+        typeof(MainForm).GetField("brawlFileLoader", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, Load("ARC\t0\tFitPurinMotionEtc"));
+        string error = Click(form, "UpdateButton", f => ((ErrorPopupForm)f).OkButton.Enabled + " " + ((ErrorPopupForm)f).ErrorText.Text);
+        Assert.StartsWith("False Object reference not set", error);
+        Assert.Contains("BrawlFileLoader.UpdateAnimations", error);
+        Assert.True(form.IsDisposed);
     }
 }
