@@ -2,7 +2,8 @@
 // rebuilt: an archive here is a text file, one node a line, TYPE<tab>FRAMES<tab>PATH. The first
 // line is the file's root, its PATH the root's name; the other PATHs lie below the root,
 // '/'-separated, parents before children. A PAT0 line is a PAT0Node with that frame count;
-// any other type is a plain node that keeps its type word.
+// any other type is a plain node that keeps its type word. MDL0BoneNode is the model bone that
+// the hitbox bubbles are drawn on: a world matrix and a scale, no model format behind it.
 using System;
 using System.Collections.Generic;
 using System.IO;
