@@ -27,7 +27,7 @@ namespace BrawlBoxBubbles.Example
             {
                 // Bone 0 and id 0, 12% at angle 361, 100 growth and 20 base knockback, size 3.5
                 // at [0,2,4], a punch that can clang.
-                new Hitbox(new[] { 0x00000000, 12, 361, 100, 20, 210000, 0, 120000, 240000, 0, 60000, 60000, 0x09030000 | (4 << 22) }),
+                new Hitbox(new[] { 0x00000000, 12, 361, 100, 20, 210000, 0, 120000, 240000, 0, 60000, 60000, 0x08030000 | (4 << 22) }),
                 // Bone 403 and id 1, 9% at 45 with 80/100 fixed knockback, electric, cannot clang.
                 new Hitbox(0x01930001, 9, 45, (80 << 16) | 100, 0, 120000, 60000, 0, 0, 15000, 30000, 90000, 0x00030003 | (2 << 22)),
                 // The unpacked form: id 2 on bone 2, aerial only, with shield damage.
