@@ -93,5 +93,7 @@ public class HitboxTests
         Assert.Equal(32 + 11 * 16 * 2, dashed.Count(l => l.StartsWith("glVertex")));
         Assert.Equal(11 * 16, dashed.Count(l => l == "glBegin LineStrip"));
         Assert.DoesNotContain("glCallList ring", dashed);
+        // The caller's matrix is left as it was.
+        Assert.Equal(dashed.Count(l => l == "glPushMatrix"), dashed.Count(l => l == "glPopMatrix"));
     }
 }

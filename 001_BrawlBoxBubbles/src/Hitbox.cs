@@ -432,7 +432,6 @@ namespace BrawlBoxBubbles
                 }
             }
             c.glPopMatrix();
-            c.glPopMatrix();
         }
     }
 }
