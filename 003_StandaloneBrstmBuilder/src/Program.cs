@@ -63,11 +63,12 @@ namespace StandaloneBrstmBuilder {
 					song = args[0];
 					outputFile = args[1];
 					loopEnd = -1;
-					// Only bad formats are caught; a value too large for an int still throws
-					// OverflowException.
+					// A bad format or a value too large for an int shows the usage.
 					try {
 						loopStart = Convert.ToInt32(args[2]);
 					} catch (FormatException) {
+						return usage();
+					} catch (OverflowException) {
 						return usage();
 					}
 				}
@@ -78,6 +79,8 @@ namespace StandaloneBrstmBuilder {
 						loopStart = Convert.ToInt32(args[2]);
 						loopEnd = Convert.ToInt32(args[3]);
 					} catch (FormatException) {
+						return usage();
+					} catch (OverflowException) {
 						return usage();
 					}
 				}
