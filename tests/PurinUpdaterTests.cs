@@ -46,7 +46,8 @@ public class PurinUpdaterTests : IDisposable
             "PAT0\t7\t" + Folder + "/OldOnly",
             "CHR0\t0\tFitPurinMotion/AnimationData[0]/AnmChr(NW4R)").UpdateAnimations();
 
-        Assert.False(File.Exists(Path.Combine(workingFolder, "temp.pat0")));
+        // Only the archive and the new one stay: no temp file is left.
+        Assert.Equal(2, Directory.GetFiles(workingFolder).Length);
         Assert.Equal(159, MainForm.updateStatusForm.progressbar.Maximum);
         Assert.Equal(159, MainForm.updateStatusForm.progressbar.Value);
         ResourceNode output = NodeFactory.FromFile(null, Path.Combine(workingFolder, "New FitPurinMotionEtc (Rename Me!).pac"), FileOptions.None);

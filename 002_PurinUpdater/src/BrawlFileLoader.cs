@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using BrawlLib.Modeling;
@@ -15,10 +16,12 @@ namespace PurinUpdater
     {
         private ResourceNode outputPacFile;
         /// <summary>
-        /// This is a single scratch file in the working directory, shared by every loadPAT0 call
-        /// and deleted at the end of UpdateAnimations.
+        /// Each loadPAT0 call writes its animation to a scratch file of its own in the working
+        /// directory, this path followed by the animation's name. The files are listed here and
+        /// deleted at the end of UpdateAnimations.
         /// </summary>
-        string tempfilepath = Directory.GetCurrentDirectory() + "\\temp.pat0";
+        string tempfilepath = Directory.GetCurrentDirectory() + "\\temp.";
+        List<string> tempfilepaths = new List<string>();
 
         public BrawlFileLoader(string filename)
         {
@@ -366,14 +369,16 @@ namespace PurinUpdater
             loadPAT0(ref outputPacFile, "Win3Wait");
             MainForm.updateStatusForm.progressbar.Value += 1;
 
-            // The temp file is deleted once, after the last animation has been replaced, because
-            // every call reuses that same path.
-            File.Delete(tempfilepath);
-
             // The archive is written to the current directory under the name set in the
             // constructor, so the archive that was opened is not overwritten. An earlier output
             // with the same name in that folder is replaced.
             outputPacFile.Export(Directory.GetCurrentDirectory() + "\\" + outputPacFile.Name);
+
+            // The temp files are deleted only after the export, because the replacement nodes are
+            // read from them on demand until then.
+            foreach (string path in tempfilepaths)
+                File.Delete(path);
+
             MainForm.updateStatusForm.progressbar.Update();
             MainForm.updateStatusForm.setText("Update complete!");
             // The OK button is enabled again only after the export call returns, so the user sees
@@ -398,12 +403,14 @@ namespace PurinUpdater
             var pat0node = (byte[])BrawlFileLoaderData.ResourceManager.GetObject(pat0name);
 
             // The bundled bytes are written to a file because the node is created through
-            // NodeFactory.FromFile. Every call uses the same temp path, so each animation
-            // overwrites the previous one.
-            File.WriteAllBytes(tempfilepath, pat0node);
-            using (var filestr = new FileStream(tempfilepath, FileMode.OpenOrCreate))
+            // NodeFactory.FromFile. Each animation gets a temp file of its own, because the node
+            // keeps reading from it and must not see the next animation's bytes.
+            string pat0path = tempfilepath + pat0name + ".pat0";
+            tempfilepaths.Add(pat0path);
+            File.WriteAllBytes(pat0path, pat0node);
+            using (var filestr = new FileStream(pat0path, FileMode.OpenOrCreate))
             {
-                var replacement = (PAT0Node)(NodeFactory.FromFile(null, tempfilepath, FileOptions.RandomAccess));
+                var replacement = (PAT0Node)(NodeFactory.FromFile(null, pat0path, FileOptions.RandomAccess));
 
                 // A missing original counts as zero frames, which the check below uses to mean
                 // "keep the bundled length". The original has to be read here, before it is

@@ -2,8 +2,11 @@
 // rebuilt: an archive here is a text file, one node a line, TYPE<tab>FRAMES<tab>PATH. The first
 // line is the file's root, its PATH the root's name; the other PATHs lie below the root,
 // '/'-separated, parents before children. A PAT0 line is a PAT0Node with that frame count;
-// any other type is a plain node that keeps its type word. MDL0BoneNode is the model bone that
-// the hitbox bubbles are drawn on: a world matrix and a scale, no model format behind it.
+// any other type is a plain node that keeps its type word. A file's nodes are read on demand, as
+// FileOptions.RandomAccess asks: a PAT0 read from a file reads its frame count from its line there
+// each time until it is resized, so the file must stay, unchanged, until the node is exported.
+// MDL0BoneNode is the model bone that the hitbox bubbles are drawn on: a world matrix and a
+// scale, no model format behind it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,11 +73,19 @@ namespace BrawlLib.SSBB.ResourceNodes
 
     public class PAT0Node : ResourceNode
     {
-        public PAT0Node(string name, int frameCount) : base("PAT0", name) { FrameCount = frameCount; }
+        private readonly string source;
+        private readonly int line;
+        private int? frameCount;
 
-        public int FrameCount { get; private set; }
+        public PAT0Node(string name, string source, int line) : base("PAT0", name)
+        {
+            this.source = source;
+            this.line = line;
+        }
 
-        public void Resize(int frameCount) { FrameCount = frameCount; }
+        public int FrameCount => frameCount ?? int.Parse(BrawlLib.Modeling.NodeFactory.ReadLines(source)[line].Split('\t')[1]);
+
+        public void Resize(int frameCount) { this.frameCount = frameCount; }
     }
 
     public class MDL0BoneNode : ResourceNode
@@ -107,17 +118,14 @@ namespace BrawlLib.Modeling
     {
         public static ResourceNode FromFile(ResourceNode parent, string path, FileOptions options)
         {
-            string text;
-            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader reader = new StreamReader(stream))
-                text = reader.ReadToEnd();
+            string[] lines = ReadLines(path);
             ResourceNode root = null;
-            foreach (string line in text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            for (int line = 0; line < lines.Length; line++)
             {
-                string[] fields = line.TrimEnd('\r').Split('\t');
+                string[] fields = lines[line].Split('\t');
                 int slash = fields[2].LastIndexOf('/');
                 string name = fields[2].Substring(slash + 1);
-                ResourceNode node = fields[0] == "PAT0" ? new PAT0Node(name, int.Parse(fields[1])) : new ResourceNode(fields[0], name);
+                ResourceNode node = fields[0] == "PAT0" ? new PAT0Node(name, path, line) : new ResourceNode(fields[0], name);
                 if (root == null)
                     root = node;
                 else
@@ -125,6 +133,13 @@ namespace BrawlLib.Modeling
             }
             parent?.AddChild(root, false);
             return root;
+        }
+
+        internal static string[] ReadLines(string path)
+        {
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (StreamReader reader = new StreamReader(stream))
+                return reader.ReadToEnd().Replace("\r", "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
     }
 }
