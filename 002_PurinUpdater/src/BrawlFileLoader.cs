@@ -17,8 +17,8 @@ namespace PurinUpdater
         private ResourceNode outputPacFile;
         /// <summary>
         /// Each loadPAT0 call writes its animation to a scratch file of its own in the working
-        /// directory, this path followed by the animation's name. The files are listed here and
-        /// deleted at the end of UpdateAnimations.
+        /// directory, this path followed by the animation's name and ".pat0". The files are
+        /// listed here and deleted at the end of UpdateAnimations.
         /// </summary>
         string tempfilepath = Directory.GetCurrentDirectory() + "\\temp.";
         List<string> tempfilepaths = new List<string>();
