@@ -362,14 +362,14 @@ namespace BrawlBoxBubbles
                 else
                 {
                     //draw high/downward bad pointer
-                    Int32 anglele = -angle;
-                    Int32 angleri = 0;
+                    Int32 rotateX = -angle;
+                    Int32 rotateY = 0;
                     if (newTrans._z < 0)
-                        angleri = 180;
+                        rotateY = 180;
                     else
-                        angleri = 0;
+                        rotateY = 0;
 
-                    mat = Matrix.TransformMatrix(new Vector3(1), new Vector3(anglele, angleri, 0), new Vector3(0));
+                    mat = Matrix.TransformMatrix(new Vector3(1), new Vector3(rotateX, rotateY, 0), new Vector3(0));
                     c.glMultMatrix((Single*)&mat);
                     c.glBegin(GLPrimitiveType.Quads);
                     // This draws a 0.2 x 0.2 box running from z = 0 to z = 1 along the pointer
