@@ -397,25 +397,25 @@ namespace PurinUpdater
         {
             // The cast means the entry at this path must be a texture-pattern animation whenever
             // it exists. A null result is allowed and means the archive lacks this animation.
-            var old0 = (PAT0Node)(output.FindChild("FitPurinMotion/AnimationData[0]/AnmTexPat(NW4R)/" + pat0name, false)); 
+            var oldPat0 = (PAT0Node)output.FindChild("FitPurinMotion/AnimationData[0]/AnmTexPat(NW4R)/" + pat0name, false);
             // The resource key is the animation name itself, so every name passed to this method
             // needs a byte-array resource of exactly that name in BrawlFileLoaderData.
-            var pat0node = (byte[])BrawlFileLoaderData.ResourceManager.GetObject(pat0name);
+            var pat0data = (byte[])BrawlFileLoaderData.ResourceManager.GetObject(pat0name);
 
             // The bundled bytes are written to a file because the node is created through
             // NodeFactory.FromFile. Each animation gets a temp file of its own, because the node
             // keeps reading from it and must not see the next animation's bytes.
             string pat0path = tempfilepath + pat0name + ".pat0";
             tempfilepaths.Add(pat0path);
-            File.WriteAllBytes(pat0path, pat0node);
+            File.WriteAllBytes(pat0path, pat0data);
             using (var filestr = new FileStream(pat0path, FileMode.OpenOrCreate))
             {
-                var replacement = (PAT0Node)(NodeFactory.FromFile(null, pat0path, FileOptions.RandomAccess));
+                var replacement = (PAT0Node)NodeFactory.FromFile(null, pat0path, FileOptions.RandomAccess);
 
                 // A missing original counts as zero frames, which the check below uses to mean
                 // "keep the bundled length". The original has to be read here, before it is
                 // removed further down.
-                int oldFrameCount = old0 != null ? old0.FrameCount : 0;
+                int oldFrameCount = oldPat0 != null ? oldPat0.FrameCount : 0;
                 int newFrameCount = replacement.FrameCount;
                 if (oldFrameCount != newFrameCount && oldFrameCount > 0)
                 {
@@ -429,7 +429,7 @@ namespace PurinUpdater
 
                 // The existing entry is removed before the replacement is added, so the folder
                 // never holds two animations with the same name. The path is looked up again here,
-                // not reused from old0, so the node removed is the one currently in the tree.
+                // not reused from oldPat0, so the node removed is the one currently in the tree.
                 if (output.FindChild("FitPurinMotion/AnimationData[0]/AnmTexPat(NW4R)/" + pat0name, false) != null)
                 { output.FindChild("FitPurinMotion/AnimationData[0]/AnmTexPat(NW4R)/" + pat0name, false).Remove(); }
                 // The folder "FitPurinMotion/AnimationData[0]/AnmTexPat(NW4R)" must already exist
