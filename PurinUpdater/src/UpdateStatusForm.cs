@@ -9,10 +9,7 @@ namespace PurinUpdater
     {
         private Label StatusLabel;
         public System.Windows.Forms.ProgressBar progressbar;
-        /// <summary>
-        /// InitializeComponent replaces this instance with a new Button.
-        /// </summary>
-        public Button OKButton = new Button();
+        public Button OKButton;
 
         public UpdateStatusForm()
         {
